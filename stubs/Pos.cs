@@ -1,5 +1,5 @@
-// Stand-in for the iikoFront POS: its log, its operations with the plugins menu, and its start, which refuses a
-// plugin whose licence module this terminal does not hold (no licence is held here).
+// Stand-in for the iikoFront POS: its log, its operations with the plugins menu, and its start, which holds no
+// licence and so refuses every plugin.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +34,7 @@ namespace Pos
 
         public void Info(string message) => writer.WriteLine("INFO " + message);
         public void Warn(string message) => writer.WriteLine("WARN " + message);
+        public void Warn(string message, Exception exception) => writer.WriteLine($"WARN {message} {exception}");
         public void Error(string message) => writer.WriteLine("ERROR " + message);
         public void Error(string message, Exception exception) => writer.WriteLine($"ERROR {message} {exception}");
     }

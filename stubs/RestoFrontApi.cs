@@ -17,6 +17,7 @@ namespace Resto.Front.Api
     {
         void Info(string message);
         void Warn(string message);
+        void Warn(string message, Exception exception);
         void Error(string message);
         void Error(string message, Exception exception);
     }

@@ -72,11 +72,15 @@ namespace Tests
             using (new EntryPoint())
             {
                 host.GetStringBuilder().Clear();
-                Log.Error(new InvalidOperationException("broken"), "failed");
+                var exception = new InvalidOperationException("broken");
+                Log.Error(exception, "failed");
+                Log.Fatal(exception, "fatal");
                 Log.Error("plain");
                 Log.Information("info");
+                Log.Warning(exception, "odd");
                 Log.Warning("warn");
-                Assert.Equal("ERROR failed System.InvalidOperationException: broken\nERROR plain\nINFO info\nWARN warn\n", host.ToString());
+                Assert.Equal("ERROR failed System.InvalidOperationException: broken\nERROR fatal System.InvalidOperationException: broken\n"
+                    + "ERROR plain\nINFO info\nWARN odd System.InvalidOperationException: broken\nWARN warn\n", host.ToString());
             }
         }
 

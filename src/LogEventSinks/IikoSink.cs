@@ -18,18 +18,22 @@ namespace Plugin.LogEventSinks
         {
             var message = logEvent.RenderMessage(_formatProvider);
 
-            // Error with an exception keeps the stack trace in the host log.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Warning and above keep an exception's stack trace in the host log.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
             {
                 PluginContext.Log.Error(message, logEvent.Exception);
             }
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
             {
                 PluginContext.Log.Error(message);
             }
             else if (logEvent.Level == LogEventLevel.Information)
             {
                 PluginContext.Log.Info(message);
+            }
+            else if (logEvent.Exception != null)
+            {
+                PluginContext.Log.Warn(message, logEvent.Exception);
             }
             else
             {
